@@ -1,0 +1,2 @@
+// Stand-in for the SystemExtensityLibrary namespace that FixedRelativePosition imports; nothing of it is used.
+namespace SystemExtensityLibrary { }
