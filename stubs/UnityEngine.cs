@@ -48,6 +48,14 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>
+        /// The components of type T on the active objects of the scene.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>()
+        {
+            return Engine.objects.Where(g => g.live && g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             ((GameObject)target).kept = true;
@@ -72,6 +80,11 @@ namespace UnityEngine
             components.Add(transform);
             Engine.objects.Add(this);
             live = Engine.building == 0;
+        }
+
+        public static GameObject Find(string name)
+        {
+            return Engine.objects.FirstOrDefault(g => g.live && g.activeInHierarchy && g.name == name);
         }
 
         public bool activeInHierarchy
