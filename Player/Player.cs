@@ -32,6 +32,7 @@ public static partial class Player
         Engine.Scenes["Help"] = () => { Add<HelpCtrl>("HelpCtrl"); Panel("Help", null); };
         Engine.Scenes["Loading"] = () => Add<Loading>("Loading");
         Engine.Scenes["Garage"] = BuildGarage;
+        RegisterIngame();
         Engine.LoadScene("Cover");
         Engine.Frame(FrameTime);
     }
@@ -146,6 +147,10 @@ public static partial class Player
         {
             Debug.Log(text.name + ": " + text.text);
         }
+        foreach (SmoothFollow camera in Object.FindObjectsOfType<SmoothFollow>())
+        {
+            Debug.Log("camera: " + camera.nowFollowData.name);
+        }
         Debug.Log("money: " + global::Main.Sington().GetUserData().money);
     }
 
@@ -177,6 +182,7 @@ public static partial class Player
     {
         GameObject made = new GameObject(name);
         made.transform.SetParent(parent);
+        made.transform.localPosition = Vector3.zero;
         made.SetActive(active);
         return made;
     }

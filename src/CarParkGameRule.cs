@@ -129,6 +129,7 @@ public class CarParkGameRule : MonoBehaviour
             if (isInFreeMode)
             {
                 freeModeLevel =(GameObject) Instantiate(Resources.Load("Level/FreeMode"));
+                levelCreator = freeModeLevel.GetComponent<LevelCreator>();
             }
             else
             {
@@ -845,7 +846,8 @@ public class CarParkGameRule : MonoBehaviour
         }
         Debug.Log("nowGoods:" + nowGoods);
         Debug.Log("passagerGetOffAward" + passagerGetOffAward);
-        Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel+1).isunlcok = true;
+        // The last level has no next one to unlock.
+        Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel+1)?.isunlcok = true;
         uiCtrl.SetWinInfo(addMoney, nowGoods * passagerGetOffAward, "x" + addStar+"    x" + Main.Sington().GetNowLevelData(level).money, "x" + nowGoods + "    x" + passagerGetOffAward);
         // nowGoods is the drop-off count behind currentPassagerGetOff, so 3 passengers add 3 * 265
         // = 795 on top of the star money.
@@ -997,7 +999,7 @@ public class CarParkGameRule : MonoBehaviour
 
     public void OnNextLevel()
     {
-
+        TimeManager.scale = 1;
 
         // With no next level, the game returns to the cover. A next level in another scene goes to
         // the garage without advancing; otherwise the level is advanced first.

@@ -32,6 +32,19 @@ public class MenuTests : PlayerTest
     }
 
     [Fact]
+    public void CareerGoesToTheGameOnlyTheFirstTimeAndClearsFreeMode()
+    {
+        PlayerPrefs.SetInt(ModeInfo.GetSington().IsFreeMode, 1);
+        Run("click Cover OnProMode", "wait 0.1");
+        Assert.Equal("ingame", Application.loadedLevelName);
+        Assert.False(ModeInfo.GetSington().IsInFreeMode());
+        Run("load Cover", "click Cover OnProMode", "wait 0.1");
+        Assert.Equal("Garage", Application.loadedLevelName);
+        Run("load Cover", "click Cover OnPlayer", "wait 0.1");
+        Assert.Equal("Garage", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void FreeModeShowsItsPanelWhileLockedAndEntersOnceUnlocked()
     {
         Run("click Cover OnFreeMode", "wait 0.1");

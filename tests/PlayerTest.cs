@@ -27,6 +27,16 @@ public abstract class PlayerTest
         return output.ToString();
     }
 
+    /// <summary>
+    /// Starts the level in the ingame scene and runs its first frames.
+    /// </summary>
+    protected CarParkGameRule Play(int level)
+    {
+        Main.Sington().GetUserData().nowlevel = level;
+        Run("load ingame", "wait 0.1");
+        return CarParkGameRule.instanse;
+    }
+
     protected static bool Shown(string name)
     {
         return GameObject.Find(name) != null;

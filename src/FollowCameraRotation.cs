@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FollowCameraRotation : MonoBehaviour {
+	public Transform targetCamera;
+	public Transform normalTargetCameraParent;
+}

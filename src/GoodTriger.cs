@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GoodTriger : MonoBehaviour {
+	public int totleGoods;
+	public GameObject[] goods;
+}

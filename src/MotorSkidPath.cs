@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace ElviLio.MotorkBuslib {
+	public class MotorSkidPath : MonoBehaviour {
+		public Transform[] paths;
+	}
+}
