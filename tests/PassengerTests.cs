@@ -36,6 +36,8 @@ public class PassengerTests : PlayerTest
         Assert.False(rule.uiCtrl.skipButton.gameObject.activeSelf);
         Assert.True(Shown("GetOff1"));
         Assert.False(Shown("GetOn1"));
+        Run("click CarParkGameRule ShowTip1", "click CarParkGameRule ShowTip3");
+        Assert.True(Shown("Tip3") && !Shown("Tip1"));
     }
 
     [Fact]
