@@ -28,6 +28,11 @@ public class InGameTests : PlayerTest
         Run("wait 0.6");
         Assert.True(rule.uiCtrl.win.transform.FindChild("Star3").gameObject.activeSelf);
         Assert.Equal("01:00", rule.uiCtrl.starTimeText.text);
+        rule.time = 60.5f;
+        Run("wait 0.6");
+        Assert.True(rule.uiCtrl.win.transform.FindChild("Star2").gameObject.activeSelf);
+        Assert.False(rule.uiCtrl.win.transform.FindChild("Star1").gameObject.activeSelf);
+        Assert.Equal("00:30", rule.uiCtrl.starTimeText.text);
         rule.userCar.controlByOther = true;
         float held = rule.time;
         Run("wait 1");
