@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -69,10 +70,10 @@ public class LevelData
     public LevelData(int level, string[] row)
     {
         this.level = level;
-        Time = float.Parse(row[1], System.Globalization.CultureInfo.InvariantCulture);
-        g1st = float.Parse(row[2], System.Globalization.CultureInfo.InvariantCulture);
-        g2st = float.Parse(row[3], System.Globalization.CultureInfo.InvariantCulture);
-        g3st = float.Parse(row[4], System.Globalization.CultureInfo.InvariantCulture);
+        Time = float.Parse(row[1], CultureInfo.InvariantCulture);
+        g1st = float.Parse(row[2], CultureInfo.InvariantCulture);
+        g2st = float.Parse(row[3], CultureInfo.InvariantCulture);
+        g3st = float.Parse(row[4], CultureInfo.InvariantCulture);
         money = int.Parse(row[5]);
         belongscene = int.Parse(row[6]);
     }
