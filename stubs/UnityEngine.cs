@@ -388,18 +388,9 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
 
-        public static void DeleteAll()
-        {
-            values.Clear();
-            Set(null, null);
-        }
-
         static void Set(string key, string value)
         {
-            if (key != null)
-            {
-                values[key] = value;
-            }
+            values[key] = value;
             if (file != null)
             {
                 File.WriteAllLines(file, values.Select(p => p.Key + "=" + p.Value));
