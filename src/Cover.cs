@@ -100,6 +100,7 @@ public class Cover : MonoBehaviour {
 	/// Colse the setting UI
 	/// </summary>
 	public void OnCloseSetting(){
+		isSettingOpen = false;
 		UITween.HideTween ("Setting");
 	}
 

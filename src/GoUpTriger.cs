@@ -8,6 +8,7 @@ using System.Collections;
 public class GoUpTriger : MonoBehaviour {
 	public GameObject car;
 	public bool havePeople;
+	int insideCount;
 	void Start () {
 	
 	}
@@ -40,9 +41,11 @@ public class GoUpTriger : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter(Collider other){
+		insideCount++;
 		havePeople = true;
 	}
 	void OnTriggerExit(Collider other){
-		havePeople = false;
+		insideCount--;
+		havePeople = insideCount > 0;
 	}
 }

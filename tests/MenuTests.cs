@@ -69,6 +69,8 @@ public class MenuTests : PlayerTest
         Assert.False(Shown("Setting"));
         Run("click Cover OnSetting", "click Cover OnCloseSetting");
         Assert.False(Shown("Setting"));
+        Run("click Cover OnSetting");
+        Assert.True(Shown("Setting"));
     }
 
     [Fact]
