@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SystemExtensityLibrary;
 using UnityEngine;
 using UnityEngine.UI;
 public class FixedRelativePosition : MonoBehaviour

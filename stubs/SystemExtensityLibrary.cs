@@ -1,2 +1,0 @@
-// Stand-in for the SystemExtensityLibrary namespace that FixedRelativePosition imports; nothing of it is used.
-namespace SystemExtensityLibrary { }
