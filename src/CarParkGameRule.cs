@@ -713,7 +713,7 @@ public class CarParkGameRule : MonoBehaviour
 
     private void MotorBikeFlashBlack(NotificationCenter.Notification note)
     {
-        FadeEffect.DoFade(0.25f, base.gameObject, string.Empty, 0.5f);
+        FadeEffect.DoFade(0.25f, gameObject, string.Empty, 0.5f);
     }
     #endregion
 

@@ -132,11 +132,11 @@ public class CarParkUICtrl : MonoBehaviour {
 	}
 
 	public void SetWinInfo(int starB,int timeB,string starsinfoB,string timeinfoB){
-		starBonue.text = string.Empty + starB;
-		timeBonus.text = string.Empty + timeB;
+		starBonue.text = starB.ToString();
+		timeBonus.text = timeB.ToString();
 		// Only the time bonus is stored as money earned, not the star bonus or the total.
 		nowGameGetMoney = timeB; 
-		totalBonus.text = string.Empty + (starB + timeB);
+		totalBonus.text = (starB + timeB).ToString();
 		starInfo.text = starsinfoB;
 		timeInfo.text = timeinfoB;
 	}

@@ -21,7 +21,7 @@ public class Coins : MonoBehaviour {
 	
 	void OnEnable() {
 		nowMoney = Main.Sington().GetUserData().money;
-		text.text = string.Empty + nowMoney;
+		text.text = nowMoney.ToString();
 	}
 	
 	void FreashCoins(){

@@ -9,11 +9,11 @@ public class ColorDoor : MonoBehaviour {
 		// Reading .material makes a per-renderer copy, so only this door changes colour.
 		mat = GetComponent<Renderer> ().material;
 
-		DG.Tweening.Sequence sequence = DOTween.Sequence ();
+		Sequence sequence = DOTween.Sequence ();
 		sequence.Append (mat.DOColor (Color.red * 0.5f, 0.3f));
 		sequence.Append (mat.DOColor (Color.green * 0.5f, 0.3f));
 		sequence.Append (mat.DOColor (Color.yellow * 0.5f, 0.3f));
-		sequence.SetLoops (-1, DG.Tweening.LoopType.Restart);
+		sequence.SetLoops (-1, LoopType.Restart);
 		sequence.SetEase (Ease.Linear);
 	}
 }

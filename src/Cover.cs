@@ -16,7 +16,6 @@ public class Cover : MonoBehaviour {
 		ModeInfo.GetSington ().GameStartSet ();
 	}
 	void Start(){
-		string nowcar = Main.Sington().GetUserData().nowcar;
 		UITween.ShowTween ("Cover");
 
 		float? sfx = PersistentAudioSettings.MixerVolume;

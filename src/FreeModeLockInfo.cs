@@ -24,7 +24,7 @@ public class FreeModeLockInfo : MonoBehaviour
                 {
                     // Unlike tip, entries here are not null-checked, so an unassigned slot throws
                     // here.
-                    freeModeObj[i].gameObject.SetActive(false); ;
+                    freeModeObj[i].SetActive(false);
                 }
             }
             if (ModeInfo.GetSington().ShowCanPlayFreeMode())
