@@ -737,8 +737,8 @@ public class CarParkGameRule : MonoBehaviour
     {
         SetHideSkipButton();
         // The sender must be a ParkArea, whose transform is the skid target.
-        ParkArea note2 = (ParkArea)note.sender;
-        ShowSkidMotor(note2.transform);
+        ParkArea parkArea = (ParkArea)note.sender;
+        ShowSkidMotor(parkArea.transform);
         // The cheer, and through it the win sequence, follows 2 s after the skid starts.
         Invoke("ShowCheerGesture", 2);
     }

@@ -184,11 +184,11 @@ public class CarParkUICtrl : MonoBehaviour {
 		}
 	}
 
-	public void SetControlShow(bool bol){
+	public void SetControlShow(bool show){
 		if (!controlButtonsRoot) {
 			return;
 		}
-		if(bol){
+		if(show){
 			controlButtonsRoot.localScale = Vector3.one;
 		}
 		else{

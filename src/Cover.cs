@@ -23,9 +23,9 @@ public class Cover : MonoBehaviour {
 		// value leaves it as it is.
 		if (sfx.HasValue && sfx == 0f)
 			sound.isOn = false;
-		float? music = PersistentAudioSettings.MusicVolume;
-		if (music.HasValue && music == 0f)
-			this.music.isOn = false;
+		float? musicVolume = PersistentAudioSettings.MusicVolume;
+		if (musicVolume.HasValue && musicVolume == 0f)
+			music.isOn = false;
 		CheckFreeModeIsUnlock ();
 	}
 
@@ -96,7 +96,7 @@ public class Cover : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Colse the setting UI
+	/// Closes the setting UI
 	/// </summary>
 	public void OnCloseSetting(){
 		isSettingOpen = false;
